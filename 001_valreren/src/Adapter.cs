@@ -7,7 +7,7 @@ using Windows.Devices.Bluetooth;
 using Windows.Devices.Enumeration;
 using Brimeto.GNSSDirect;
 using Brimeto.GNSSDirect.Activation;
-using Brimeto.GNSSDirect.Augmentation;
+using static Brimeto.GNSSDirect.Augmentation;
 using System.Threading;
 
 
@@ -287,18 +287,18 @@ namespace valreren
       string solution = "";
       switch (positionSolution.Augmentation.Solution)
       {
-        case SolutionType.Code:
+        case SolutionType.CodeCorrected:
           solution = "Code";
           break;
 
-        // FixedCarrier and Carrier are both reported to the host as "Carrier".
-        case SolutionType.Carrier:
-        case SolutionType.FixedCarrier:
+        // CarrierFixed and CarrierFloat are both reported to the host as "Carrier".
+        case SolutionType.CarrierFloat:
+        case SolutionType.CarrierFixed:
           solution = "Carrier";
           break;
 
-        // None and Unknown leave solution empty, so the accuracy text ends with a blank name.
-        case SolutionType.None:
+        // Uncorrected and Unknown leave solution empty, so the accuracy text ends with a blank name.
+        case SolutionType.Uncorrected:
           break;
 
         case SolutionType.Unknown:
@@ -306,7 +306,7 @@ namespace valreren
       }
 
     string accuracy;
-    if (positionSolution.Augmentation.Solution == SolutionType.None) {
+    if (positionSolution.Augmentation.Solution == SolutionType.Uncorrected) {
       accuracy = string.Format("[CEA] H:{0:N3}m V:{1:N3}m {2} {3}", positionSolution.CEA.Horizontal, positionSolution.CEA.Vertical, engine, solution);
     }
     else {

@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using Brimeto.GNSSDirect.Internal;
 using Brimeto.GNSSDirect.Internal.Activation;
+using Brimeto.GNSSDirect.Internal.CommunicationClient;
 
 namespace Brimeto.GNSSDirect
 {
@@ -248,7 +249,7 @@ namespace Brimeto.GNSSDirect
                 NetworkConnection connection = _serverConnection;
                 if (connection != null)
                 {
-                    connection.SendData(PacketConverter.ToPacket(GNSSPacketID.Disconnect));
+                    connection.SendData(PacketConverter.ToPacket(GNSSPacketID.DisconnectRequest));
                 }
             }
             catch (Exception exception)
@@ -270,7 +271,7 @@ namespace Brimeto.GNSSDirect
                 NetworkConnection connection = _serverConnection;
                 if (connection != null)
                 {
-                    connection.SendData(PacketConverter.ToPacket(GNSSPacketID.Reset));
+                    connection.SendData(PacketConverter.ToPacket(GNSSPacketID.ResetRequest));
                 }
             }
             catch (Exception exception)
@@ -292,7 +293,7 @@ namespace Brimeto.GNSSDirect
                 NetworkConnection connection = _serverConnection;
                 if (connection != null)
                 {
-                    connection.SendData(PacketConverter.ToPacket(GNSSPacketID.PowerDown));
+                    connection.SendData(PacketConverter.ToPacket(GNSSPacketID.PowerDownRequest));
                 }
             }
             catch (Exception exception)

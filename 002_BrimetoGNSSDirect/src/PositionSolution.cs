@@ -1,5 +1,4 @@
 using System;
-using Brimeto.GNSSDirect.Native;
 using System.Collections.ObjectModel;
 
 namespace Brimeto.GNSSDirect

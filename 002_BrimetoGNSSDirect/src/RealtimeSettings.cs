@@ -1,5 +1,4 @@
 using System;
-using Brimeto.GNSSDirect.Native;
 
 namespace Brimeto.GNSSDirect
 {

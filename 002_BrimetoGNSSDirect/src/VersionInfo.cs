@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using Brimeto.GNSSDirect.Native;
 
 namespace Brimeto.GNSSDirect
 {

@@ -1,4 +1,3 @@
-using Brimeto.GuiFactory.Internal;
 
 namespace Brimeto.GNSSDirect.Internal
 {

@@ -46,7 +46,7 @@ namespace Brimeto.GNSSDirect.Internal
                     PacketFramer.Write(packetStream, dataObject.AuthorizationInfo.AppName);
                     PacketFramer.Write(packetStream, dataObject.AuthorizationInfo.AuthorizationKey);
 
-                    return ToPacket(SystemPacketID.AuthorizationRequest, packetStream.ToArray());
+                    return ToPacket(SystemPacketID.RequestAuthorization, packetStream.ToArray());
                 }
             }
             catch( Exception exc )
@@ -70,7 +70,7 @@ namespace Brimeto.GNSSDirect.Internal
                     // The connection target goes on the wire as its string form.
                     PacketFramer.Write(packetStream, dataObject.ConnectionUri.ToString());
 
-                    return ToPacket(GNSSPacketID.Connect, packetStream.ToArray());
+                    return ToPacket(GNSSPacketID.ConnectRequest, packetStream.ToArray());
                 }
             }
             catch (Exception exc)
@@ -126,7 +126,7 @@ namespace Brimeto.GNSSDirect.Internal
                         PacketFramer.Write(packetStream, (byte)realtimeSettingsStream.Length);
                         PacketFramer.Write(packetStream, realtimeSettingsStream.ToArray());
 
-                        return ToPacket(GNSSPacketID.Configure, packetStream.ToArray());
+                        return ToPacket(GNSSPacketID.ConfigurationChangeRequest, packetStream.ToArray());
                     }
                 }
             }
@@ -147,7 +147,7 @@ namespace Brimeto.GNSSDirect.Internal
                 {
                     PacketFramer.Write(packetStream, dataObject.OptionKey);
 
-                    return ToPacket(GNSSPacketID.InstallOption, packetStream.ToArray());
+                    return ToPacket(GNSSPacketID.InstallOptionRequest, packetStream.ToArray());
                 }
             }
             catch (Exception exc)

@@ -1,7 +1,6 @@
 using Brimeto.GNSSDirect.Activation;
 using Brimeto.GNSSDirect.Internal.Activation.WinDesk;
 using Brimeto.GNSSDirect.Internal.CommunicationClient;
-using Brimeto.GuiFactory.Internal;
 using System;
 
 namespace Brimeto.GNSSDirect.Internal.Activation

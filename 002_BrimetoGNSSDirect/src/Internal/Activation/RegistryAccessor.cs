@@ -1,6 +1,5 @@
 using Microsoft.Win32;
 using System;
-using Brimeto.GuiFactory.Internal;
 
 namespace Brimeto.GNSSDirect.Internal.Activation
 {

@@ -1,6 +1,5 @@
 using System;
 using Microsoft.Win32;
-using Brimeto.GuiFactory.Internal;
 
 namespace Brimeto.GNSSDirect.Internal.Activation
 {

@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using System.IO;
-using Brimeto.GuiFactory.Internal;
 
 namespace Brimeto.GNSSDirect.Internal.Activation.WinDesk
 {
