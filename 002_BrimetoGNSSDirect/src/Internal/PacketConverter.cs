@@ -924,8 +924,8 @@ namespace Brimeto.GNSSDirect.Internal
                 PacketFramer.Write(stream, (byte)dataObject.Satellite);
                 // The frequency (4 bytes) and data rate (2 bytes) come from BitConverter, so they
                 // are in host byte order.
-                PacketFramer.Write(stream, BitConverter.GetBytes(dataObject.FrequencyHz));
-                PacketFramer.Write(stream, BitConverter.GetBytes(dataObject.DataRate));
+                PacketFramer.Write(stream, BitConverter.GetBytes((uint)dataObject.FrequencyHz));
+                PacketFramer.Write(stream, BitConverter.GetBytes((ushort)dataObject.DataRate));
             }
             catch (Exception exc)
             {
