@@ -114,44 +114,32 @@ namespace Brimeto.GNSSDirect.Internal
 
         public static short GetInt16(byte[] data, ref int index)
         {
-            short value = BitConverter.ToInt16(data, index);
-            index += sizeof(short);
-            return value;
+            return Get(data, ref index, sizeof(short), BitConverter.ToInt16);
         }
 
         public static ushort GetUInt16(byte[] data, ref int index)
         {
-            ushort value = BitConverter.ToUInt16(data, index);
-            index += sizeof(ushort);
-            return value;
+            return Get(data, ref index, sizeof(ushort), BitConverter.ToUInt16);
         }
 
         public static int GetInt32(byte[] data, ref int index)
         {
-            int value = BitConverter.ToInt32(data, index);
-            index += sizeof(int);
-            return value;
+            return Get(data, ref index, sizeof(int), BitConverter.ToInt32);
         }
 
         public static uint GetUInt32(byte[] data, ref int index)
         {
-            uint value = BitConverter.ToUInt32(data, index);
-            index += sizeof(uint);
-            return value;
+            return Get(data, ref index, sizeof(uint), BitConverter.ToUInt32);
         }
 
         public static long GetInt64(byte[] data, ref int index)
         {
-            long value = BitConverter.ToInt64(data, index);
-            index += sizeof(long);
-            return value;
+            return Get(data, ref index, sizeof(long), BitConverter.ToInt64);
         }
 
         public static double GetDouble(byte[] data, ref int index)
         {
-            double value = BitConverter.ToDouble(data, index);
-            index += sizeof(double);
-            return value;
+            return Get(data, ref index, sizeof(double), BitConverter.ToDouble);
         }
 
         public static Guid GetGuid(byte[] data, ref int index)
@@ -167,6 +155,13 @@ namespace Brimeto.GNSSDirect.Internal
             int length = GetInt32(data, ref index);
             string value = Encoding.UTF8.GetString(data, index, length);
             index += length;
+            return value;
+        }
+
+        private static T Get<T>(byte[] data, ref int index, int size, Func<byte[], int, T> convert)
+        {
+            T value = convert(data, index);
+            index += size;
             return value;
         }
     }
