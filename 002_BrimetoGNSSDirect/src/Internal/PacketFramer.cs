@@ -21,7 +21,7 @@ namespace Brimeto.GNSSDirect.Internal
         private const byte _endOfFrame = 0x03;
         private const int _headerLength = 7;
 
-        private MemoryStream _frame = new MemoryStream();
+        private readonly MemoryStream _frame = new MemoryStream();
         private int _dataLength;
 
         /// <summary>

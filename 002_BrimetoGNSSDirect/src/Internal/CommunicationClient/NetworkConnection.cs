@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Net.Sockets;
 using System.Threading;
 
@@ -18,7 +17,6 @@ namespace Brimeto.GNSSDirect.Internal.CommunicationClient
         private readonly TcpClient _client;
         private readonly NetworkStream _stream;
         private readonly object _sendLock = new object();
-        private Thread _receiveThread;
         private volatile bool _closing;
 
         public event Action<byte> DataReceived;
@@ -33,8 +31,7 @@ namespace Brimeto.GNSSDirect.Internal.CommunicationClient
 
         public void Open()
         {
-            _receiveThread = new Thread(Receive) { IsBackground = true, Name = "NetworkConnection" };
-            _receiveThread.Start();
+            new Thread(Receive) { IsBackground = true, Name = "NetworkConnection" }.Start();
         }
 
         public void SendData(byte[] data)
