@@ -733,8 +733,7 @@ namespace Brimeto.GNSSDirect
                     return;
                 }
 
-                // Echoing the ConfigurationChanging id back acknowledges the proposal.
-                connection.SendData(PacketConverter.ToPacket(GNSSPacketID.ConfigurationChanging));
+                connection.SendData(PacketConverter.ToPacket(GNSSPacketID.ConfigurationChangingReceivedAck));
                 Log.Instance(this).Debug("[OnConfigurationChanging] Acked.");
             }
             catch (Exception exception)
@@ -753,7 +752,7 @@ namespace Brimeto.GNSSDirect
                 NetworkConnection connection = _serverConnection;
                 if (connection != null)
                 {
-                    connection.SendData(PacketConverter.ToPacket(GNSSPacketID.OperationOccurring));
+                    connection.SendData(PacketConverter.ToPacket(GNSSPacketID.OperationOccurringAck));
                 }
             }
             catch (Exception exception)

@@ -19,9 +19,9 @@ namespace Brimeto.GNSSDirect
                 throw new ArgumentNullException();
             }
 
-            // ConnectionError is not copied, so a copy always reports None.
             ServerType = other.ServerType;
             IsConnected = other.IsConnected;
+            ConnectionError = other.ConnectionError;
             BytesReceived = other.BytesReceived;
             TimeConnected = other.TimeConnected;
         }

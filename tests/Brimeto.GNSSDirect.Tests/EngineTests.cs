@@ -186,7 +186,7 @@ namespace Brimeto.GNSSDirect.Tests
                 byte[] request = peer.Expect(GNSSPacketID.ConfigurationChangeRequest);
                 peer.Send(GNSSPacketID.ConfigurationChanging, request);
                 Assert.Equal(ReceiverConfigurationChangeset.ReceiverSettings, changing.Result().AttemptedChanges);
-                peer.Expect(GNSSPacketID.ConfigurationChanging);
+                peer.Expect(GNSSPacketID.ConfigurationChangingReceivedAck);
                 peer.Send(GNSSPacketID.ConfigurationChanged);
                 Assert.Equal(TwoHz(), changed.Result().Current);
                 Assert.Equal(TwoHz(), engine.Configuration);
@@ -215,7 +215,7 @@ namespace Brimeto.GNSSDirect.Tests
                 changing.Result();
                 peer.Send(GNSSPacketID.ConfigurationChangeDenied);
 
-                Assert.False(peer.Receives(GNSSPacketID.ConfigurationChanging, 500));
+                Assert.False(peer.Receives(GNSSPacketID.ConfigurationChangingReceivedAck, 500));
                 Assert.False(denied);
                 engine.Dispose();
             }
@@ -245,7 +245,7 @@ namespace Brimeto.GNSSDirect.Tests
                 peer.Send(GNSSPacketID.OperationOccurring, new byte[] { 2, 1 });
                 Assert.Equal(ReceiverOperationType.Reset, occurring.Result().Operation.Type);
                 Assert.True(occurring.Result().IsOriginator);
-                peer.Expect(GNSSPacketID.OperationOccurring);
+                peer.Expect(GNSSPacketID.OperationOccurringAck);
                 peer.Send(GNSSPacketID.OperationOccurred, new byte[] { 1, 0 });
                 Assert.Equal(ReceiverOperationType.InstallOption, occurred.Result().Operation.Type);
                 Assert.False(occurred.Result().IsOriginator);

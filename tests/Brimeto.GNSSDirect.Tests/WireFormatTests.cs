@@ -86,7 +86,9 @@ namespace Brimeto.GNSSDirect.Tests
                 RealtimeSettings = new RealtimeSettings { InternetSettings = new RTCSettingsInternet(InternetServerType.RTX, SourceBaseType.Auto, null) }
             };
 
-            foreach (ReceiverConfiguration configuration in new[] { ntrip, rtx })
+            var noServer = new ReceiverConfiguration { RealtimeSettings = new RealtimeSettings { InternetSettings = new RTCSettingsInternet() } };
+
+            foreach (ReceiverConfiguration configuration in new[] { ntrip, rtx, noServer })
             {
                 Assert.Equal(configuration, PacketConverter.ToReceiverConfiguration(Wire.Payload(PacketConverter.ToPacket(configuration))));
             }

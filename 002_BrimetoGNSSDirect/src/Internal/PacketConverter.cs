@@ -592,9 +592,9 @@ namespace Brimeto.GNSSDirect.Internal
                         break;
                 }
 
-                // An RTX server has no Uri on the wire, so nothing is read for it. Every other
-                // server type, None included, is followed by a Uri string.
-                if (internetSettings.Server != InternetServerType.RTX)
+                // Only Direct and NTRIP servers are followed by a Uri string; None and RTX have
+                // none on the wire.
+                if (internetSettings.Server == InternetServerType.Direct || internetSettings.Server == InternetServerType.NTRIP)
                 {
                     // The Uri constructor throws on a string that is empty or not absolute. That
                     // exception is logged and rethrown.
