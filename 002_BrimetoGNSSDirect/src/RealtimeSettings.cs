@@ -133,6 +133,11 @@ namespace Brimeto.GNSSDirect
 		/// <returns>true if equal, false otherwise.</returns>
 		public bool Equals(RealtimeSettings other)
 		{
+			if (ReferenceEquals(other, null))
+			{
+				return false;
+			}
+
 			// Each component is compared with Object.Equals, so two components that are both null
 			// compare as equal.
 			return (Object.Equals(RTCSettings, other.RTCSettings) &&

@@ -91,6 +91,11 @@ namespace Brimeto.GNSSDirect
 		/// <returns>true if equal, false otherwise</returns>
 		public bool Equals(ReceiverConfiguration other)
 		{
+			if (ReferenceEquals(other, null))
+			{
+				return false;
+			}
+
 			// The properties are read, not the fields, so a side that has not been set yet
 			// compares as a default instance rather than as null.
 			if (!Object.Equals(ReceiverSettings, other.ReceiverSettings))

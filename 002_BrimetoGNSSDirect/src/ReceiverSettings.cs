@@ -39,6 +39,11 @@ namespace Brimeto.GNSSDirect
 		/// <returns>true if equal, false otherwise.</returns>
 		public bool Equals(ReceiverSettings other)
 		{
+			if (ReferenceEquals(other, null))
+			{
+				return false;
+			}
+
 			// Only the frequency takes part in equality, so any new field must also be added here
 			// and in GetHashCode.
 			return Object.Equals(PositionFrequency, other.PositionFrequency);

@@ -51,7 +51,7 @@ namespace Brimeto.GNSSDirect
 			{
 				// Any tokens after the second one are ignored. A date that fails to parse throws
 				// instead of leaving Date null.
-				Date = DateTime.Parse(details[1], DateTimeFormatInfo.InvariantInfo);
+				Date = DateTime.ParseExact(details[1], "d/M/yyyy", DateTimeFormatInfo.InvariantInfo);
 			}
 		}
 

@@ -1,7 +1,9 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading.Tasks;
 using Brimeto.GNSSDirect.Activation;
+using Brimeto.GNSSDirect.Internal;
 using Brimeto.GNSSDirect.Internal.Activation;
 using Xunit;
 
@@ -42,6 +44,26 @@ namespace Brimeto.GNSSDirect.Tests
 
             Assert.Null(Activate());
             Assert.Null(new RegistryAccessor().GetServerUri());
+        }
+
+        private sealed class StatusProgramThatNeverRegisters : IProcessHandler
+        {
+            public void StartGNSSStatus(bool minimized)
+            {
+            }
+        }
+
+        [Fact]
+        public void AStartedServerThatNeverRegistersFailsActivationAfterTheTimeout()
+        {
+            new RegistryAccessor().ClearServerUri();
+            bool failed = false;
+            var activator = new GNSSDirectServiceActivator(new StatusProgramThatNeverRegisters(), 10);
+            activator.Activated += location => Assert.Fail("Activated raised");
+            activator.ActivationFailed += () => failed = true;
+
+            Assert.True(Task.Run(() => activator.Activate()).Wait(5000));
+            Assert.True(failed);
         }
     }
 }

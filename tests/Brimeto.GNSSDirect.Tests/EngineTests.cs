@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Threading;
 using System.Threading.Tasks;
 using Brimeto.GNSSDirect.Internal;
 using Microsoft.Win32;
@@ -66,7 +67,7 @@ namespace Brimeto.GNSSDirect.Tests
                 engine.Connected += d => connected.TrySetResult(d);
                 engine.Disconnected += d => { disconnectCount++; disconnects.TrySetResult(d.Reason); };
 
-                peer.Send(GNSSPacketID.Connected, Wire.Bytes("R2", "5012345", "5.10", "6.01 01/02/2020", true, false, true, false, true, false));
+                peer.Send(GNSSPacketID.Connected, Wire.Bytes("R2", "5012345", "5.10", "6.01 13/02/2020", true, false, true, false, true, false));
                 ReceiverDetails details = connected.Result();
                 Assert.True(engine.IsConnected);
                 Assert.Same(details, engine.Details);
@@ -74,7 +75,7 @@ namespace Brimeto.GNSSDirect.Tests
                 Assert.Equal("5012345", details.Info.SerialID);
                 Assert.Equal(5.10, details.Info.ProductVersion.Value);
                 Assert.True(details.Info.AlphaBetaFirmware);
-                Assert.Equal(new DateTime(2020, 1, 2), details.Info.AlphaBetaVersion.Date);
+                Assert.Equal(new DateTime(2020, 2, 13), details.Info.AlphaBetaVersion.Date);
                 Assert.Equal(new[] { true, false, true, false, true, false }, new[]
                 {
                     details.Capabilities.PowerLevelCapable, details.Capabilities.HasInternalAntenna,
@@ -148,6 +149,7 @@ namespace Brimeto.GNSSDirect.Tests
                 SatelliteDetails tracked = engine.TrackingState.Single();
                 Assert.Equal(new object[] { (byte)12, GNSSType.GLONASS, 45.0, 120.0, true, false, true, false }, new object[]
                     { tracked.ID.PRN, tracked.ID.System, tracked.Elevation, tracked.Azimuth, tracked.IsTracked, tracked.IsDisabled, tracked.IsUnhealthy, tracked.IsUsed });
+                Assert.Equal(tracked.ID, SVID.GetFromHashCode(tracked.ID.GetHashCode()));
                 Assert.Equal(new object[] { 41.5, true, false }, new object[] { tracked.Bands[SVBandType.L1].SNR, tracked.Bands[SVBandType.L1].IsTracking, tracked.Bands[SVBandType.L1].IsTrackingAtBase });
                 Assert.Equal(38.25, tracked.Bands[SVBandType.E1].SNR);
                 Assert.Equal(1000, engine.PositionSolution.WeekTime.TimeOfWeekMS);
@@ -155,6 +157,7 @@ namespace Brimeto.GNSSDirect.Tests
                 RTCStatusInternet internet = engine.InternetStatus;
                 Assert.Equal(new object[] { InternetServerType.NTRIP, true, InternetConnectionError.ConnectionDropped, 4096L, 60L }, new object[]
                     { internet.ServerType, internet.IsConnected, internet.ConnectionError, internet.BytesReceived, internet.TimeConnected });
+                Assert.Equal(InternetConnectionError.ConnectionDropped, new RTCStatusInternet(internet).ConnectionError);
                 Assert.Equal(12, engine.SBASStatus.Satellites.Single().ID.PRN);
                 RTCStatusOmniSTAR omniSTAR = engine.OmniSTARStatus;
                 Assert.Equal(new object[] { OmniSTARServiceType.RTX, OmniSTARStatusType.Acquired, (byte)42, 1545000000L, 2400, 12.5 }, new object[]
@@ -305,6 +308,32 @@ namespace Brimeto.GNSSDirect.Tests
                 Assert.True(peer.Ended.Wait(5000));
                 engine.Dispose();
             }
+        }
+
+        [Fact]
+        public void TheWorkQueueStopsRightAfterStartAndTakesItemsWhileItsWorkerEnqueues()
+        {
+            var queue = new WorkQueue();
+            queue.Start();
+            queue.Stop();
+            Thread.Sleep(200);
+            Assert.False(queue.IsStarted);
+
+            var other = new WorkQueue();
+            var taken = new ManualResetEventSlim();
+            other.Enqueue(() => taken.Set());
+            var running = new ManualResetEventSlim();
+            var release = new ManualResetEventSlim();
+            queue.Start();
+            queue.Enqueue(() => { running.Set(); release.Wait(); queue.Enqueue(() => { }); });
+            Assert.True(running.Wait(5000));
+            Task taking = Task.Run(() => queue.TakeItemsFrom(other));
+            Thread.Sleep(200);
+            release.Set();
+
+            Assert.True(taking.Wait(5000));
+            Assert.True(taken.Wait(5000));
+            queue.Dispose();
         }
 
         [DllImport("libc", EntryPoint = "sem_open")]

@@ -92,6 +92,9 @@ namespace Brimeto.GNSSDirect.Tests
             {
                 Assert.Equal(configuration, PacketConverter.ToReceiverConfiguration(Wire.Payload(PacketConverter.ToPacket(configuration))));
             }
+            Assert.False(ntrip.Equals(null));
+            Assert.False(ntrip.ReceiverSettings.Equals((object)"FiveHz"));
+            Assert.False(ntrip.RealtimeSettings.Equals(null));
         }
     }
 }

@@ -66,6 +66,8 @@ namespace Brimeto.GNSSDirect.Internal
 			this._threadObject = new Thread(new ThreadStart(this.ProcessQueue));
 			this._threadObject.Name = this.Name;
 			this._threadObject.IsBackground = false;
+			// Started from here on, so a Stop before the thread first runs still ends it.
+			this._isStarted = true;
 			this._threadObject.Start();
 			return true;			
 		}
@@ -216,40 +218,41 @@ namespace Brimeto.GNSSDirect.Internal
 		/// <param name="other">WorkQueue to be cleared when done</param>
 		public void TakeItemsFrom(WorkQueue other)
 		{
+			if (other.Items == null)
+			{
+				return;
+			}
+
+			// The workers are stopped outside the lock: each joins a worker that may need it.
+			bool weStarted = this.IsStarted;
+			if (weStarted)
+			{
+				this.Stop();
+			}
+
+			bool otherStarted = other.IsStarted;
+			if (otherStarted)
+			{
+				other.Stop();
+			}
+
 			lock (this.ItemsAccess)
 			{
-				if (other.Items == null)
-				{
-					return;
-				}
-
-				bool weStarted = this.IsStarted;
-				if (weStarted)
-				{
-					this.Stop();
-				}
-
-				bool otherStarted = other.IsStarted;
-				if (otherStarted)
-				{
-					other.Stop();
-				}
-
 				foreach (Pair<IWorkQueueItem, EventWaitHandle> item in other.Items)
 				{
 					this.Enqueue(item);
 				}
 				other.Empty();
+			}
 
-				if (otherStarted)
-				{
-					other.Start();
-				}
+			if (otherStarted)
+			{
+				other.Start();
+			}
 
-				if (weStarted)
-				{
-					this.Start();
-				}
+			if (weStarted)
+			{
+				this.Start();
 			}
 		}
 

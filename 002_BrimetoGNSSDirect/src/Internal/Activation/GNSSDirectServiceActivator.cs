@@ -67,8 +67,8 @@ namespace Brimeto.GNSSDirect.Internal.Activation
 
         public void Activate()
         {
-            // Activate blocks the calling thread until a server answers, since Locate loops
-            // without a timeout.
+            // Activate blocks the calling thread until a server answers or Locate's timeout
+            // has passed.
             if (_locator != null)
                 _locator.Locate();
         }
@@ -85,6 +85,11 @@ namespace Brimeto.GNSSDirect.Internal.Activation
 
         private class InternalLocator : IGNSSDirectLocator
         {
+            /// <summary>
+            /// The sleep intervals that Locate waits for a started server: 30 s with the factory's 250 ms.
+            /// </summary>
+            private const int _timeoutIntervals = 120;
+
             private IProcessHandler _processHandler;
             private int _sleepTime;
 
@@ -149,8 +154,9 @@ namespace Brimeto.GNSSDirect.Internal.Activation
                     // Wait until the server communication protocol, nd server location is nominated in the registry.
                     Uri serverLocation = null;
                     // Polls every sleep interval; with 250 ms that is four registry reads a
-                    // second, and there is no upper bound on the wait.
-                    while (serverLocation == null)
+                    // second, until the timeout of _timeoutIntervals intervals has passed.
+                    DateTime timeout = DateTime.UtcNow.AddMilliseconds(_sleepTime * _timeoutIntervals);
+                    while (serverLocation == null && DateTime.UtcNow < timeout)
                     {
                         System.Threading.Thread.Sleep(_sleepTime);
                         serverLocation = _registryAccessor.GetServerUri();
@@ -159,6 +165,12 @@ namespace Brimeto.GNSSDirect.Internal.Activation
                     // Wait until the server is running and available
                     while (!IsServerActive())
                     {
+                        // A null location reports the timeout as ServerLost, and so ActivationFailed.
+                        if (DateTime.UtcNow >= timeout)
+                        {
+                            ServerLocation = null;
+                            return;
+                        }
                     }
                 }
                 catch(Exception)
