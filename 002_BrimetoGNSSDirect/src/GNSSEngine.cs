@@ -173,6 +173,11 @@ namespace Brimeto.GNSSDirect
 
                     _receiverConnectionState = ConnectionState.Connecting;
 
+                    // The queue of an earlier session is released before its replacement starts.
+                    if (_dataObjectQueue != null)
+                    {
+                        _dataObjectQueue.Dispose();
+                    }
                     _dataObjectQueue = new WorkQueue();
                     _dataObjectQueue.Start();
 
@@ -410,10 +415,12 @@ namespace Brimeto.GNSSDirect
             try
             {
                 // Any incoming byte shows the link is alive, so a pending idle ping is cancelled.
-                if (_idleTimer != null)
+                // The timer is taken first, as the idle callback may clear the field meanwhile.
+                Timer idleTimer = _idleTimer;
+                _idleTimer = null;
+                if (idleTimer != null)
                 {
-                    _idleTimer.Dispose();
-                    _idleTimer = null;
+                    idleTimer.Dispose();
                 }
                 byte[] packetData = null;
                 if (_framer.ReadPacket(data, ref packetData))

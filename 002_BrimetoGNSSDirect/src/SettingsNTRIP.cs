@@ -116,11 +116,11 @@ namespace Brimeto.GNSSDirect
 				return false;
 			}
 		    SettingsNTRIP other = (SettingsNTRIP) o;
-			// All three fields, the password included, are compared without regard to case under
-			// the invariant culture, so "User" equals "user".
+			// The source and user name are compared without regard to case under the invariant
+			// culture, so "User" equals "user"; the password must match exactly.
 			return StringComparer.InvariantCultureIgnoreCase.Equals(SourceDetails, other.SourceDetails)
 			       && StringComparer.InvariantCultureIgnoreCase.Equals(Username, other.Username)
-			       && StringComparer.InvariantCultureIgnoreCase.Equals(Password, other.Password);
+			       && StringComparer.Ordinal.Equals(Password, other.Password);
 		}
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace Brimeto.GNSSDirect.Internal.Activation
         public const int CSIDL_MY_DOCUMENTS     =   0x0005; // My Documents directory
         public const int CSIDL_START_MENU       =   0x000B; // Start Menu directory
         public const int CSIDL_STARTUP          =   0x0007; // Startup directory
-        public const int CSIDL_FAVORITES        =   0x0016; // Favorites directory
+        public const int CSIDL_FAVORITES        =   0x0006; // Favorites directory
 
         #endregion
     }

@@ -34,6 +34,10 @@ namespace Brimeto.GNSSDirect.Internal.Activation
             {
                 //If we catch an exception here then client activation will timeout
             }
+            finally
+            {
+                key.Close();
+            }
             return false;
         }
 
@@ -55,6 +59,10 @@ namespace Brimeto.GNSSDirect.Internal.Activation
             {
                 //If we catch an exception here then client activation will timeout
                 return false;
+            }
+            finally
+            {
+                key.Close();
             }
             return true;
         }
@@ -79,6 +87,10 @@ namespace Brimeto.GNSSDirect.Internal.Activation
                 catch (Exception)
                 {
                     //If we catch an exception here then client activation will timeout
+                }
+                finally
+                {
+                    key.Close();
                 }
             }
 

@@ -36,6 +36,7 @@ namespace Brimeto.GNSSDirect.Internal.Activation
                 key.Flush();
             }
             catch (Exception ex) { Log.Instance<NamedEvent>(_activateEvent).InfoFormat(ex.Message); }
+            finally { key.Close(); }
 
             // The event is set after the value is flushed, so a waiter woken by it can read the
             // new command line.

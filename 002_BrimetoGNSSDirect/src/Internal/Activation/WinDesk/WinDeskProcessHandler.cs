@@ -11,7 +11,10 @@ namespace Brimeto.GNSSDirect.Internal.Activation.WinDesk
             // "-m" asks the status application to start minimized; an empty argument starts it
             // normally.
             string args = minimized ? "-m" : string.Empty;
-            Process.Start(GNSSStatusPath,args);
+            using (Process.Start(GNSSStatusPath,args))
+            {
+                // Only the start is needed; the process handle is released here.
+            }
         }
 
         //Find the path to GNSSStatus.exe
