@@ -23,6 +23,8 @@ namespace valreren
     private Func<object, Task<object>> _gnssCallback;
     private IGNSSDirectServiceActivator _activator;
     private ReceiverConfiguration _gnssConfig;
+    // Held while the engine is replaced or released, by a connect and by the pooled cleanup alike.
+    private readonly object _engineAccess = new object();
 
     public async Task<object> getDevices(dynamic input)
     {
@@ -35,6 +37,11 @@ namespace valreren
       {
         // Get information about the Bluetooth device
         BluetoothDevice device = await BluetoothDevice.FromIdAsync(bluetoothDevice.Id);
+        // A device that is unavailable or denies access comes back null and is left out.
+        if (device == null)
+        {
+          continue;
+        }
         // BluetoothAddress is a 48-bit value held in a ulong, and "X" drops leading zeros. For
         // example, 0x1A2B3C4D5E formats as "1A2B3C4D5E" and is padded below to "001A2B3C4D5E".
         String btAddress = String.Format("{0:X}", device.BluetoothAddress);
@@ -150,9 +157,13 @@ namespace valreren
     private void CreateGNSSEngine(Uri serverLocation)
     {
       // Events are subscribed before Initialize so that no notification raised during
-      // initialization is missed.
-      _gnssEngine = new GNSSEngine();
-      SubscribeToEvents();
+      // initialization is missed. An engine left from an earlier connect is released first.
+      lock (_engineAccess)
+      {
+        Dispose();
+        _gnssEngine = new GNSSEngine();
+        SubscribeToEvents();
+      }
 
       // Pass authorization data to the engine initialization
       AuthorizationInfo authorizationInfo = new AuthorizationInfo(new Guid("{00000000-0000-0000-0000-000000000000}"), "DalneRex GO", "YOUR_GNSSDIRECT_LICENSE_KEY");
@@ -344,6 +355,7 @@ namespace valreren
     private void OnDisconnected(ReceiverDisconnect receiverDisconnect)
     {
       // Save receiver configuration for next connect
+      GNSSEngine disconnectedEngine = _gnssEngine;
       _gnssConfig = _gnssEngine.Configuration;
 
       writeToLog(string.Format("Disconnected, reason: {0}", receiverDisconnect.Reason));
@@ -353,8 +365,10 @@ namespace valreren
          delegate
          {
                 // Discard the now-obsolete GNSS engine, to release its resources; a new engine can be created when
-                // connecting to a GPS.
-                if (_gnssEngine != null)
+                // connecting to a GPS, and one that a connect has created meanwhile is left alone.
+                lock (_engineAccess)
+                {
+                if (_gnssEngine == disconnectedEngine)
            {
              // Handlers are detached before disposal so no event reaches a disposed engine.
              UnsubscribeFromEvents();
@@ -363,6 +377,7 @@ namespace valreren
              // Clearing the field lets gnssConnect and Dispose tell that no live engine remains.
              _gnssEngine = null;
            }
+                }
          }
           );
     }

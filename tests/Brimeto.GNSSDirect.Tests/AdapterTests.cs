@@ -147,6 +147,20 @@ namespace Brimeto.GNSSDirect.Tests
 
                 peer.Expect(GNSSPacketID.ConnectRequest);
                 Assert.Equal(twoHz, PacketConverter.ToReceiverConfiguration(peer.Expect(GNSSPacketID.ConfigurationChangeRequest)));
+
+                // An engine that a connect puts in place (under the adapter's lock, as CreateGNSSEngine does)
+                // before the last one's queued cleanup has run is kept.
+                var next = new GNSSEngine();
+                FieldInfo engineField = typeof(Adapter).GetField("_gnssEngine", BindingFlags.NonPublic | BindingFlags.Instance);
+                lock (typeof(Adapter).GetField("_engineAccess", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(adapter))
+                {
+                    typeof(Adapter).GetMethod("OnDisconnected", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(adapter, new object[] { new ReceiverDisconnect(DisconnectedReason.Normal) });
+                    engineField.SetValue(adapter, next);
+                }
+                System.Threading.Thread.Sleep(500);
+                Assert.Same(next, EngineOf(adapter));
+                next.Dispose();
+                engineField.SetValue(adapter, engine);
                 adapter.Dispose();
             }
         }
