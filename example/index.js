@@ -4,7 +4,7 @@
 const path = require('path');
 const edge = require('edge-js');
 
-const assemblyFile = path.join(__dirname, '..', '001_valreren', 'bin', 'Debug', 'net48', 'valreren.dll');
+const assemblyFile = path.join(__dirname, '..', 'valreren', 'bin', 'Debug', 'net48', 'valreren.dll');
 
 function adapterMethod(methodName) {
   const method = edge.func({ assemblyFile, typeName: 'valreren.Adapter', methodName });
