@@ -42,7 +42,7 @@ namespace Brimeto.GNSSDirect.Internal.Activation.WinDesk
             // Read straight after CreateMutex, because SetLastError on that import keeps this
             // value only until the next such call.
             long err = System.Runtime.InteropServices.Marshal.GetLastWin32Error();
-            createdNew = err != 183; // ERROR_ALREADY_EXISTS
+            createdNew = err != Native.ERROR_ALREADY_EXISTS;
 
             return handle;
         }
