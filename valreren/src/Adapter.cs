@@ -46,12 +46,12 @@ namespace valreren
         // example, 0x1A2B3C4D5E formats as "1A2B3C4D5E" and is padded below to "001A2B3C4D5E".
         String btAddress = String.Format("{0:X}", device.BluetoothAddress);
 
-        Dictionary<String, String> obj = new Dictionary<String, String>();
-        obj.Add("name", bluetoothDevice.Name);
+        Dictionary<String, String> entry = new Dictionary<String, String>();
+        entry.Add("name", bluetoothDevice.Name);
         // Padding to 12 hex digits gives every address the same width, which is the form
         // gnssConnect expects in input.address.
-        obj.Add("value", btAddress.PadLeft(12, '0'));
-        devices.Add(obj);
+        entry.Add("value", btAddress.PadLeft(12, '0'));
+        devices.Add(entry);
       }
 
       return devices;
